@@ -36,6 +36,7 @@ public class Resource : MonoBehaviour
             else
             {
                 distanceLeft -= distBetween;
+                transform.position = targetNode.transform.position;
                 // Slot 2 is the outgoing link. A missing node or a home node ends the trip and
                 // scores one resource.
                 targetNode = targetNode.GetNodeAtSlot(2);
