@@ -33,11 +33,12 @@ public class ScreenFade : MonoBehaviour
 
     public void Fade(float duration, bool darken)
     {
-        // A new fade replaces the running coroutine, so the latest request sets the final
-        // direction.
+        // A new fade replaces the running coroutine and its tween, so the latest request sets the
+        // final direction.
         if (fading)
         {
             StopAllCoroutines();
+            DOTween.Kill(this);
             fading = false;
         }
 
@@ -49,7 +50,7 @@ public class ScreenFade : MonoBehaviour
     {
         fading = true;
         
-        var sequence = DOTween.Sequence();
+        var sequence = DOTween.Sequence(this);
 
         sequence.Append(DOVirtual.Float(darken ? 0 : 1, darken ? 1 : 0, duration, x =>
         {
