@@ -1,14 +1,7 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.Security.Cryptography;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
-using Vector3 = UnityEngine.Vector3;
-using Random = System.Random;
-using Task = System.Threading.Tasks.Task;
 
 /// <summary>
 /// Hint pinned to a world point that pops in when the player comes near and pops out when they walk

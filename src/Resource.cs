@@ -1,8 +1,4 @@
-using System;
-using DG.Tweening;
 using UnityEngine;
-using Random = System.Random;
-using Task = System.Threading.Tasks.Task;
 
 public class Resource : MonoBehaviour
 {
